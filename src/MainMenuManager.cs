@@ -103,7 +103,7 @@ public class MainMenuManager : MonoBehaviour {
 			return;
 		}
 		if (GlobalData.Instance.googlePlayLoginState == 1) {
-			((PlayGamesPlatform)Social.Active).ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER");
+			((PlayGamesPlatform)Social.Active).ShowLeaderboardUI("LEADERBOARD_ID");
 		} else {
 			_exitPopupState = false;
 			_exitToast.gameObject.SetActive(false);

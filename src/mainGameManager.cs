@@ -15,6 +15,8 @@ public class mainGameManager : MonoBehaviour {
 		GlobalData.Instance._soundController = GameObject.Find("SoundManager").gameObject.GetComponent<SoundManager>() as SoundManager;
 		//데이터 매니저 초기화
 		GlobalData.Instance.DataManagerInit();
+		//실시간 업적 체크 시작
+		TimeCheckStart();
 	}
 	
 	public void TimeCheckStart(){
