@@ -210,21 +210,17 @@ namespace UnityEngine {
 	public class MonoBehaviour : Component {
 		internal bool awoken, enabledNow, started;
 
-		internal bool Call(string methodName, params object[] args) {
+		// Calls the method of that name, private ones too, if the behaviour has one.
+		internal object Call(string methodName, params object[] args) {
 			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (m == null) {
-				return false;
-			}
-			m.Invoke(this, args);
-			return true;
+			return m == null ? null : m.Invoke(this, args);
 		}
 
 		public void StartCoroutine(string methodName, object value) {
 			if (!gameObject.activeInHierarchy) {
 				return;
 			}
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			Engine.Routine r = new Engine.Routine { owner = this, name = methodName, body = (IEnumerator)m.Invoke(this, new[] { value }) };
+			Engine.Routine r = new Engine.Routine { owner = this, name = methodName, body = (IEnumerator)Call(methodName, value) };
 			Engine.routines.Add(r);
 			Engine.Step(r);
 		}
