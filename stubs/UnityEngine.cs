@@ -106,7 +106,6 @@ namespace UnityEngine {
 		internal static void Step(Routine r) {
 			if (!r.body.MoveNext() || r.stopped) {
 				r.stopped = true;
-				routines.Remove(r);
 				return;
 			}
 			WaitForSeconds wait = r.body.Current as WaitForSeconds;
