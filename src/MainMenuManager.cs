@@ -203,12 +203,14 @@ public class MainMenuManager : MonoBehaviour {
 					}
 				});
 			} else {
-				if(System.DateTime.Now.Day == GlobalData.Instance._dataManger.getIntData("_nowDay") + 1) {
+				if(System.DateTime.Now.Day == GlobalData.Instance._dataManger.getIntData("_nowDay") && System.DateTime.Now.Month == GlobalData.Instance._dataManger.getIntData("_nowMonth")) {
+					// Signed in again on the same day: the streak stays as it is
+				} else if(System.DateTime.Now.Day == GlobalData.Instance._dataManger.getIntData("_nowDay") + 1 && System.DateTime.Now.Month == GlobalData.Instance._dataManger.getIntData("_nowMonth")) {
 					GlobalData.Instance._dataManger.setData("_attendance", GlobalData.Instance._dataManger.getIntData("_attendance") + 1);
 					GlobalData.Instance._dataManger.setData ("_nowDay", System.DateTime.Now.Day);
 					GlobalData.Instance._dataManger.setData ("_nowMonth", System.DateTime.Now.Month);
 				} else if(System.DateTime.Now.Day == 1) {
-					if(System.DateTime.Now.Month == GlobalData.Instance._dataManger.getIntData("_nowMonth") % 12 + 1) {
+					if(System.DateTime.Now.Month == GlobalData.Instance._dataManger.getIntData("_nowMonth") % 12 + 1 && GlobalData.Instance._dataManger.getIntData("_nowDay") == System.DateTime.DaysInMonth(System.DateTime.Now.Year, GlobalData.Instance._dataManger.getIntData("_nowMonth"))) {
 						GlobalData.Instance._dataManger.setData("_attendance", GlobalData.Instance._dataManger.getIntData("_attendance") + 1);
 						GlobalData.Instance._dataManger.setData ("_nowDay", System.DateTime.Now.Day);
 						GlobalData.Instance._dataManger.setData ("_nowMonth", System.DateTime.Now.Month);

@@ -206,7 +206,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void LaunchOnTheNextDayExtendsTheAttendanceStreak() {
+	public void AttendanceStreakGrowsOnTheNextDayAndHoldsOnTheSameDay() {
 		Master.PrefsWrapper prefs = new Master().playerPrefs;
 		DateTime yesterday = DateTime.Now.AddDays(-1);
 		prefs.SetInt("_googlePlayLog", 1);
@@ -216,6 +216,17 @@ public class GameTests : IDisposable {
 		prefs.Save();
 		Assert.Contains("achievement reported: ACHIEVEMENT_ID_ATTENDANCE_2", Launch());
 		Assert.Equal(2, Data.getIntData("_attendance"));
+
+		Play("tap Button_GameStart", "wait 5.1");
+		Launch();
+		Assert.Equal(2, Data.getIntData("_attendance"));
+
+		// The day before's number, but a month back: the streak starts over
+		prefs.SetInt("_nowDay", Math.Max(DateTime.Now.Day - 1, 1));
+		prefs.SetInt("_nowMonth", DateTime.Now.AddMonths(-1).Month);
+		prefs.Save();
+		Launch();
+		Assert.Equal(1, Data.getIntData("_attendance"));
 	}
 
 	[Fact]
