@@ -221,7 +221,7 @@ public class GameTests : IDisposable {
 		Launch();
 		Assert.Equal(2, Data.getIntData("_attendance"));
 
-		// The day before's number, but a month back: the streak starts over
+		// The day before's number (the 1st on a 1st), but a month back: the streak starts over
 		prefs.SetInt("_nowDay", Math.Max(DateTime.Now.Day - 1, 1));
 		prefs.SetInt("_nowMonth", DateTime.Now.AddMonths(-1).Month);
 		prefs.Save();
