@@ -12,7 +12,7 @@ public class mainGameManager : MonoBehaviour {
 		Screen.SetResolution(480,800,true);
 
 		//싱글톤에 SoundObject를 넣어준다.
-		GlobalData.Instance._soundController = GameObject.Find("SoundManager").gameObject.GetComponent<SoundManager>() as SoundManager;
+		GlobalData.Instance._soundController = GameObject.Find("SoundManager").GetComponent<SoundManager>();
 		//데이터 매니저 초기화
 		GlobalData.Instance.DataManagerInit();
 		//실시간 업적 체크 시작
