@@ -29,18 +29,16 @@ public class SoundManager : MonoBehaviour {
 		if( GlobalData.Instance.gameOptionSound == 0) {
 			return;
 		}
-		// Take the slot before advancing so this call plays on the current source.
-		int _mIndex = _audioIndex;
 		// Loop value initialized to false
-		_effSound[_mIndex].loop = false;
+		_effSound[_audioIndex].loop = false;
 		// Volume set to maximum value of 1
-		_effSound[_mIndex].volume = 1.0f;
+		_effSound[_audioIndex].volume = 1.0f;
 		// Specify the player's pitch value
-		_effSound[_mIndex].pitch = _pitch;
+		_effSound[_audioIndex].pitch = _pitch;
 		// Load sound data from resources
-		_effSound[_mIndex].clip = (AudioClip)Resources.Load(_name, typeof(AudioClip));
+		_effSound[_audioIndex].clip = (AudioClip)Resources.Load(_name, typeof(AudioClip));
 		// Play the sound
-		_effSound[_mIndex].Play();
+		_effSound[_audioIndex].Play();
 		// Advance round-robin, so the eleventh call reuses the first source and cuts off its clip
 		// if still playing (index 9 wraps to 0).
 		_audioIndex += 1;
@@ -50,7 +48,7 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	// Handles the background music option
-	public void SoundBGM( string _index, bool _loop) {
+	public void SoundBGM( string _name, bool _loop) {
 		// If the sound is off, do nothing
 		if( GlobalData.Instance.gameOptionSound == 0) {
 			return;
@@ -60,7 +58,7 @@ public class SoundManager : MonoBehaviour {
 		// Sound volume at maximum value of 1.0
 		soundSource.volume = 1.0f;
 		// Load sound data from resources
-		soundSource.clip = (AudioClip)Resources.Load(_index, typeof(AudioClip));
+		soundSource.clip = (AudioClip)Resources.Load(_name, typeof(AudioClip));
 		// Play background music
 		soundSource.Play();
 	}
