@@ -18,7 +18,7 @@ public class SuaresJudgementManager : MonoBehaviour {
 
 	int _judgementState;
 
-	bool _stebState=true;
+	bool _stepForward=true;
 
 	/// <summary>
 	/// Delay between pose steps while turning: 0.1 * 1.25 = 0.125 seconds.
@@ -60,10 +60,10 @@ public class SuaresJudgementManager : MonoBehaviour {
 				if(Utils.getRandomInt(0,100)<20){
 					// Both branches set false, so this roll can only turn a forward turn into a
 					// step back.
-					if(_stebState)
-						_stebState=false;
+					if(_stepForward)
+						_stepForward=false;
 					else
-						_stebState=false;
+						_stepForward=false;
 				}
 				break;
 			case 2:
@@ -75,10 +75,10 @@ public class SuaresJudgementManager : MonoBehaviour {
 				
 				//재빨리 몸을 숙였을때
 				if(Utils.getRandomInt(0,100)<30){
-					if(_stebState)
-						_stebState=false;
+					if(_stepForward)
+						_stepForward=false;
 					else
-						_stebState=false;
+						_stepForward=false;
 				}
 				break;
 			case 3:
@@ -97,8 +97,8 @@ public class SuaresJudgementManager : MonoBehaviour {
 		StopCoroutine("judgementStateChange");
 		
 		if(!_suaresManager._gameOver){
-			if(_stebState){
-				// Goes forward through the poses to 4 when _stebState is true, and back toward 0
+			if(_stepForward){
+				// Goes forward through the poses to 4 when _stepForward is true, and back toward 0
 				// when it is false.
 				++_judgementState;
 			}else{
@@ -114,15 +114,15 @@ public class SuaresJudgementManager : MonoBehaviour {
 				StartCoroutine("judgementStateChange",_nextMoveTime );
 			}else if(_judgementState == 5 || _judgementState == 0){
 				_nextMoveTime = 0.100f*1.250f;
-				if(!_stebState){
+				if(!_stepForward){
 					_suaresManager.setRandomJudgement(Utils.getRandomInt(0,80));
-					_stebState = true;
+					_stepForward = true;
 					_moveStep_0.gameObject.SetActive(true);
 					_moveStep_1.gameObject.SetActive(false);
 					_moveStep_2.gameObject.SetActive(false);
 					_moveStep_3.gameObject.SetActive(false);
 				}else{
-					_stebState = false;
+					_stepForward = false;
 					_judgementState=3;
 					StartCoroutine("judgementStateChange", _nextMoveTime);
 				}
