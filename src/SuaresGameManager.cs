@@ -30,7 +30,7 @@ public class SuaresGameManager : MonoBehaviour {
 	public bool _gameOver;
 	
 	int _randomJudgement;
-	int _tempCount;
+	int _judgementRoll;
 	
 	//스코어
 	float _score;
@@ -217,11 +217,11 @@ public class SuaresGameManager : MonoBehaviour {
 			// Rolls only while the referee is in state 0, so no new turn can start during a turn
 			// already running.
 			if(_judgementManager.getJudgementState()==0){
-				_tempCount = Utils.getRandomInt(0,160);
+				_judgementRoll = Utils.getRandomInt(0,160);
 				
 				// Chance per roll is (_randomJudgement+1)/160; a hit sets it back to 0 so the next
 				// turn is less likely at first.
-				if(_randomJudgement>=_tempCount){
+				if(_randomJudgement>=_judgementRoll){
 					_randomJudgement = 0;
 					_judgementManager.judgementMove();
 				}else{
